@@ -383,12 +383,11 @@ public class ArrayItem
     }
     /// <summary>
     /// x and y are map coordinates, and xmin and ymin are where the item's top-left corner sits on
-    /// the map. The range checks use &gt; instead of &gt;=, so an offset equal to the length gets
-    /// through to the indexer. The catch then handles that case, along with negative offsets.
+    /// the map. An offset past the item's size gives null; the catch handles negative offsets.
     /// </summary>
     public string Get(int x, int y) {
-        if (y - ymin > columnLen) return null;
-        if (x - xmin > rowLen) return null;
+        if (y - ymin >= columnLen) return null;
+        if (x - xmin >= rowLen) return null;
         try {
             return array[y - ymin, x - xmin];
         } catch (Exception e) {

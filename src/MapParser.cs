@@ -11,9 +11,8 @@ public class MapParser
     public static ArrayItem[,] ParseMap(string mapName) {
         string mapFileName = Application.streamingAssetsPath + "/" + mapName + ".txt";
         string map = System.IO.File.ReadAllText(mapFileName);
-        // Only CRLF line endings split the file into rows. A file with LF endings comes through as
-        // one row.
-        var lines = map.Split(new[] { "\r\n" }, StringSplitOptions.None);
+        // CRLF and LF line endings both split the file into rows.
+        var lines = map.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
         int mapRowLen = lines.Length;
         int mapLen = lines[0].Length;
         // The width is taken from the first line only. A longer later line would index past the
@@ -29,16 +28,10 @@ public class MapParser
                 // left. A cell with the same letter reuses that item, so a block of one letter
                 // becomes one figure anchored at its top-left cell. The single keys "0" and "&"
                 // never merge, and each one makes its own cell item.
-                if (!singleKeys.Contains(key) && y > 0 && !singleKeys.Contains(items[y - 1, x].key)) {
-                    // When the letter above differs, the cell is left null and the left neighbour
-                    // is not tried, because the else branches are skipped.
-                    if (items[y - 1, x].key == key) {
-                        items[y, x] = items[y - 1, x];
-                    }
-                } else if (!singleKeys.Contains(key) && x > 0 && !singleKeys.Contains(items[y, x - 1].key)) {
-                    if (items[y, x - 1].key == key) {
-                        items[y, x] = items[y, x - 1];
-                    }
+                if (!singleKeys.Contains(key) && y > 0 && items[y - 1, x].key == key) {
+                    items[y, x] = items[y - 1, x];
+                } else if (!singleKeys.Contains(key) && x > 0 && items[y, x - 1].key == key) {
+                    items[y, x] = items[y, x - 1];
                 } else if (singleKeys.Contains(key)) {
                     var item = ArrayItem.Create(key);
                     item.xmin = x;
