@@ -10,8 +10,6 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    static Text label;
-
     // What the scene gives the controller.
     public static TextController Scene() {
         var controller = new TextController();
@@ -24,8 +22,7 @@ public static class Program
         controller.winShade = new GameObject();
         controller.musicSource = new AudioSource();
         controller.soundSource = new AudioSource();
-        label = new Text { text = "W A S D: look around, click: pick, R: restart, P: rave, Q: quit" };
-        controller.raveFields = new[] { label };
+        controller.raveFields = new[] { new Text { text = "W A S D: look around, click: pick, R: restart, P: rave, Q: quit" } };
         controller.raveColors = new List<string> { "#FF0000", "#FFFF00", "#00FF00", "#00FFFF", "#FF00FF" };
         controller.origStrings = new List<string>();
         controller.xzoom = controller.yzoom = 36;
@@ -36,7 +33,7 @@ public static class Program
     public static string Show(TextController controller) {
         var texts = typeof(TextController).GetFields().Where(f => f.FieldType == typeof(Text))
             .ToDictionary(f => f.Name, f => (Text)f.GetValue(controller));
-        texts["label"] = label;
+        texts["label"] = controller.raveFields[0];
         var shown = "";
         foreach (var (name, text) in texts.Where(t => t.Value.gameObject.activeSelf && t.Value.text != "")) {
             var content = name == "textField" ? Regex.Replace(text.text, "</?color[^>]*>", "") : text.text;
