@@ -35,7 +35,7 @@ public static class Program
             .ToDictionary(f => f.Name, f => (Text)f.GetValue(controller));
         texts["label"] = controller.raveFields[0];
         var shown = "";
-        foreach (var (name, text) in texts.Where(t => t.Value.gameObject.activeSelf && t.Value.text != "")) {
+        foreach (var (name, text) in texts.Where(t => t.Value.gameObject.activeSelf && !string.IsNullOrEmpty(t.Value.text))) {
             var content = name == "textField" ? Regex.Replace(text.text, "</?color[^>]*>", "") : text.text;
             shown += "--- " + name + "\n" + content.TrimEnd('\n') + "\n";
         }
