@@ -208,7 +208,7 @@ public class TextController : MonoBehaviour
                 float tempY = (Input.mousePosition.y - currentY) * (36f / actualSizeY);
                 int actualX = (int)tempX;
                 int actualY = (int)tempY;
-                actualY -= maxrowlen;
+                actualY -= maxrowlen - 1;
                 actualY = -actualY;
 
                 

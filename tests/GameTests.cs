@@ -32,8 +32,8 @@ public class GameTests
         while (x >= game.xmin + 36) Engine.Frame(KeyCode.D);
         while (y >= game.ymin + 36) Engine.Frame(KeyCode.S);
         while (x < game.xmin) Engine.Frame(KeyCode.A);
-        while (y <= game.ymin) Engine.Frame(KeyCode.W);
-        Input.mousePosition = new Vector3(345 + (x - game.xmin + 0.5f) * 610 / 36, 550 - (y - game.ymin - 0.5f) * 515 / 36, 0);
+        while (y < game.ymin) Engine.Frame(KeyCode.W);
+        Input.mousePosition = new Vector3(345 + (x - game.xmin + 0.5f) * 610 / 36, 550 - (y - game.ymin + 0.5f) * 515 / 36, 0);
         Engine.Frame(KeyCode.Mouse0);
     }
 
@@ -72,7 +72,7 @@ public class GameTests
         Assert.Equal("[ ] [ ] [ ] [ ]", game.counterField.text);
         Assert.Equal("[X] [X] [X] [X]", game.counterLivesField.text);
         var wanted = Wanted();
-        Click(wanted);
+        Click(wanted.xmin, wanted.ymin + 10);
         Assert.Equal("[X] [ ] [ ] [ ]", game.counterField.text);
         Assert.Equal(wanted.GetFull(), game.selectedField.text);
         Assert.Equal(wanted.name + "\n\"" + wanted.title + "\"\n" + wanted.middleName + " " + wanted.surname, game.targetInfoName.text);
