@@ -86,7 +86,7 @@ public class TextController : MonoBehaviour
         winShade.SetActive(false);
         xmin = 0;
         ymin = 0;
-        base.CancelInvoke();
+        CancelInvoke();
         isLoading = false;
         StopAllCoroutines();
         timer = 0;
