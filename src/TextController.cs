@@ -198,10 +198,10 @@ public class TextController : MonoBehaviour
                 if (array == null) return;
 
                 
-                float currentX = Screen.width * 0.2653846f;
-                float currentY = Screen.height * 0.05982906f;
                 float percentX = 0.2653846f;
                 float percentY = 0.05982906f;
+                float currentX = Screen.width * percentX;
+                float currentY = Screen.height * percentY;
                 float actualSizeX = Screen.width - 2 * currentX;
                 float actualSizeY = Screen.height - 2 * currentY;
                 float tempX = (Input.mousePosition.x - currentX) * (36f / actualSizeX);
