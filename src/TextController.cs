@@ -13,7 +13,7 @@ public class TextController : MonoBehaviour
 
     public Text textField;
     public Text selectedField;
-    public ArrayItem[,] array = new ArrayItem[36,36];
+    public ArrayItem[,] array = new ArrayItem[maxrowlen, maxrowlen];
     private const int maxrowlen = 36;
     public int xmin = 0;
     public int ymin = 0;
@@ -204,8 +204,8 @@ public class TextController : MonoBehaviour
                 float currentY = Screen.height * percentY;
                 float actualSizeX = Screen.width - 2 * currentX;
                 float actualSizeY = Screen.height - 2 * currentY;
-                float tempX = (Input.mousePosition.x - currentX) * (36f / actualSizeX);
-                float tempY = (Input.mousePosition.y - currentY) * (36f / actualSizeY);
+                float tempX = (Input.mousePosition.x - currentX) * (maxrowlen / actualSizeX);
+                float tempY = (Input.mousePosition.y - currentY) * (maxrowlen / actualSizeY);
                 int actualX = (int)tempX;
                 int actualY = (int)tempY;
                 actualY -= maxrowlen - 1;
