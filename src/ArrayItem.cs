@@ -248,14 +248,14 @@ public class ArrayItem
             // The upper bound grows by iter on each retry, and the modulo folds it back into
             // range. With 6 hairs and iter 3, Next gives 0..8, and 8 % 6 maps to index 2, so low
             // indices become more likely as retries go on.
-            int v = r.Next(0, Hairs.Count + iter) % Hairs.Count;
+            int h = r.Next(0, Hairs.Count + iter) % Hairs.Count;
             int e = r.Next(0, Eyes.Count + iter) % Eyes.Count;
             int j = r.Next(0, Jaws.Count + iter) % Jaws.Count;
             int t = r.Next(0, Torsos.Count + iter) % Torsos.Count;
             int l = r.Next(0, Legs.Count + iter) % Legs.Count;
             // Dictionary enumeration order is used as a stable index here. The same order must
-            // hold for every DictToList call so that v, e, j, t and l pick matching pairs.
-            var Hair = DictToList(Hairs)[v];
+            // hold for every DictToList call so that h, e, j, t and l pick matching pairs.
+            var Hair = DictToList(Hairs)[h];
             hair = Hair.Value;
             var name = Hair.Key;
             var Eye = DictToList(Eyes)[e];
