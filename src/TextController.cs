@@ -164,13 +164,13 @@ public class TextController : MonoBehaviour
             ymax = ymin + yzoom;
             var fin = "";
             for (int y = ymin; y < ymax; y++) {
-                var barrenLine = "";
+                var line = "";
                 for (int x = xmin; x < xmax; x++) {
                     if (array != null && array[y, x] != null)
-                        barrenLine += array[y, x].Get(x, y);
+                        line += array[y, x].Get(x, y);
                 }
 
-                fin += barrenLine + "\n";
+                fin += line + "\n";
             }
 
             textField.text = fin;
